@@ -1,0 +1,24 @@
+namespace BraraLia.UserActionPatterns
+{
+    using System.Text.RegularExpressions;
+
+    /// <summary>
+    /// Matches a "posts small blind + big blind" action line; group 1 holds the player before the
+    /// colon and group 2 the amount.
+    /// </summary>
+    public class PostBigAndSmallBlind : Regex
+    {
+        /// <summary>
+        /// Hands the pattern, its options and the runner factory to the base Regex, as a compiled
+        /// pattern class does.
+        /// </summary>
+        public PostBigAndSmallBlind()
+        {
+            this.pattern = "(.*):\\sposts\\ssmall\\sblind\\s\\+\\sbig\\sblind\\s\u20AC?([\\d,.]+)";
+            this.roptions = RegexOptions.IgnoreCase;
+            this.factory = new PostBigAndSmallBlindFactory118();
+            this.capsize = 3;
+            this.InitializeReferences();
+        }
+    }
+}
