@@ -22,7 +22,7 @@ namespace BraraLia.UserActionPatterns.Tests
         [Theory]
         [InlineData("BOB: FOLDS", "BOB: FOLDS", "BOB")]
         [InlineData("Bob: folds\n", "Bob: folds", "Bob")]
-        [InlineData("Bob: folds now", null, null)]
+        [InlineData("Bob: foldsx", null, null)]
         [InlineData("Bob: folds\n\n", null, null)]
         [InlineData("x\nJoe: folds", "Joe: folds", "Joe")]
         [InlineData("Bob:folds", null, null)]
