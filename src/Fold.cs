@@ -15,7 +15,7 @@ namespace BraraLia.UserActionPatterns
         {
             this.pattern = "(.*):\\sfolds$";
             this.roptions = RegexOptions.IgnoreCase;
-            this.factory = new FoldFactory119();
+            this.factory = new FoldFactory();
             this.capsize = 2;
             this.InitializeReferences();
         }

@@ -16,7 +16,7 @@ namespace BraraLia.UserActionPatterns
         {
             this.pattern = "(.*):\\sposts\\ssmall\\sblind\\s\\+\\sbig\\sblind\\s\u20AC?([\\d,.]+)";
             this.roptions = RegexOptions.IgnoreCase;
-            this.factory = new PostBigAndSmallBlindFactory118();
+            this.factory = new PostBigAndSmallBlindFactory();
             this.capsize = 3;
             this.InitializeReferences();
         }

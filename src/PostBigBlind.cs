@@ -16,7 +16,7 @@ namespace BraraLia.UserActionPatterns
         {
             this.pattern = "(.*):\\sposts\\sbig\\sblind\\s\u20AC?([\\d,.]+)";
             this.roptions = RegexOptions.IgnoreCase;
-            this.factory = new PostBigBlindFactory117();
+            this.factory = new PostBigBlindFactory();
             this.capsize = 3;
             this.InitializeReferences();
         }

@@ -16,7 +16,7 @@ namespace BraraLia.UserActionPatterns
         {
             this.pattern = "(.*):\\sposts\\ssmall\\sblind\\s\u20AC?([\\d,.]+)";
             this.roptions = RegexOptions.IgnoreCase;
-            this.factory = new PostSmallBlindFactory116();
+            this.factory = new PostSmallBlindFactory();
             this.capsize = 3;
             this.InitializeReferences();
         }

@@ -7,7 +7,7 @@ namespace BraraLia.UserActionPatterns
     /// Regex runner for a "posts big blind" action line: the line text, a colon and the action words,
     /// followed by an optional euro sign and an amount made of digits, commas and dots.
     /// </summary>
-    internal class PostBigBlindRunner117 : RegexRunner
+    internal class PostBigBlindRunner : RegexRunner
     {
         /// <summary>
         /// Class string for the single white-space character between words.

@@ -4,10 +4,10 @@ namespace BraraLia.UserActionPatterns
     using System.Text.RegularExpressions;
 
     /// <summary>
-    /// Regex runner for a "posts small blind" action line: the line text, a colon and the action words,
-    /// followed by an optional euro sign and an amount made of digits, commas and dots.
+    /// Regex runner for a "posts small blind + big blind" action line: the line text, a colon and the
+    /// action words, followed by an optional euro sign and an amount made of digits, commas and dots.
     /// </summary>
-    internal class PostSmallBlindRunner116 : RegexRunner
+    internal class PostBigAndSmallBlindRunner : RegexRunner
     {
         /// <summary>
         /// Class string for the single white-space character between words.
@@ -103,12 +103,15 @@ namespace BraraLia.UserActionPatterns
                 {
                     case Step.Action:
                         loc = runstack[runstackpos++];
+                        // Group 1 ends where the greedy run currently stops; each retry moves that
+                        // end one character left.
                         this.Capture(1, loc, runtextpos);
                         runtrack[--runtrackpos] = loc;
                         runtrack[--runtrackpos] = TrackUncapture;
 
-                        // Checks for a colon, one white-space character and "posts", comparing
-                        // case-insensitively after a length check that keeps the reads in range.
+                        // Checks for a colon, one white-space character and "posts". The length
+                        // test guards the five indexed reads; ToLower makes the comparison
+                        // case-insensitive.
                         if (runtextpos >= runtextend || char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture) != ':' || runtextpos >= runtextend || !RegexRunner.CharInClass(char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture), SpaceClass) || 5 > runtextend - runtextpos || char.ToLower(runtext[runtextpos], CultureInfo.CurrentCulture) != 'p' || char.ToLower(runtext[runtextpos + 1], CultureInfo.CurrentCulture) != 'o' || char.ToLower(runtext[runtextpos + 2], CultureInfo.CurrentCulture) != 's' || char.ToLower(runtext[runtextpos + 3], CultureInfo.CurrentCulture) != 't' || char.ToLower(runtext[runtextpos + 4], CultureInfo.CurrentCulture) != 's')
                         {
                             step = Step.Backtrack;
@@ -117,8 +120,8 @@ namespace BraraLia.UserActionPatterns
 
                         runtextpos += 5;
 
-                        // One white-space character then "small"; the five-character length check
-                        // guards the reads.
+                        // Each literal word is preceded by exactly one white-space character,
+                        // never more.
                         if (runtextpos >= runtextend || !RegexRunner.CharInClass(char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture), SpaceClass) || 5 > runtextend - runtextpos || char.ToLower(runtext[runtextpos], CultureInfo.CurrentCulture) != 's' || char.ToLower(runtext[runtextpos + 1], CultureInfo.CurrentCulture) != 'm' || char.ToLower(runtext[runtextpos + 2], CultureInfo.CurrentCulture) != 'a' || char.ToLower(runtext[runtextpos + 3], CultureInfo.CurrentCulture) != 'l' || char.ToLower(runtext[runtextpos + 4], CultureInfo.CurrentCulture) != 'l')
                         {
                             step = Step.Backtrack;
@@ -135,7 +138,25 @@ namespace BraraLia.UserActionPatterns
 
                         runtextpos += 5;
 
-                        // One white-space character must come before the amount.
+                        // Requires the " + " joiner, with exactly one white-space character on
+                        // each side.
+                        if (runtextpos >= runtextend || !RegexRunner.CharInClass(char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture), SpaceClass) || runtextpos >= runtextend || char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture) != '+' || runtextpos >= runtextend || !RegexRunner.CharInClass(char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture), SpaceClass) || 3 > runtextend - runtextpos || char.ToLower(runtext[runtextpos], CultureInfo.CurrentCulture) != 'b' || char.ToLower(runtext[runtextpos + 1], CultureInfo.CurrentCulture) != 'i' || char.ToLower(runtext[runtextpos + 2], CultureInfo.CurrentCulture) != 'g')
+                        {
+                            step = Step.Backtrack;
+                            break;
+                        }
+
+                        runtextpos += 3;
+
+                        if (runtextpos >= runtextend || !RegexRunner.CharInClass(char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture), SpaceClass) || 5 > runtextend - runtextpos || char.ToLower(runtext[runtextpos], CultureInfo.CurrentCulture) != 'b' || char.ToLower(runtext[runtextpos + 1], CultureInfo.CurrentCulture) != 'l' || char.ToLower(runtext[runtextpos + 2], CultureInfo.CurrentCulture) != 'i' || char.ToLower(runtext[runtextpos + 3], CultureInfo.CurrentCulture) != 'n' || char.ToLower(runtext[runtextpos + 4], CultureInfo.CurrentCulture) != 'd')
+                        {
+                            step = Step.Backtrack;
+                            break;
+                        }
+
+                        runtextpos += 5;
+
+                        // One white-space character must separate the last word from the amount.
                         if (runtextpos >= runtextend || !RegexRunner.CharInClass(char.ToLower(runtext[runtextpos++], CultureInfo.CurrentCulture), SpaceClass))
                         {
                             step = Step.Backtrack;
@@ -161,8 +182,8 @@ namespace BraraLia.UserActionPatterns
                             }
                         }
 
-                        // If the sign was taken, recording it lets backtracking retry without the
-                        // sign.
+                        // If the sign was taken, recording it lets backtracking retry the amount
+                        // without the sign.
                         if (limit > temp)
                         {
                             runtrack[--runtrackpos] = (limit - temp) - 1;
@@ -174,8 +195,8 @@ namespace BraraLia.UserActionPatterns
                         break;
 
                     case Step.Amount:
-                        // Saves the amount start for group 2; the TrackPopStack entry discards it
-                        // on failure.
+                        // Saves the amount start for the group 2 capture; the TrackPopStack entry
+                        // discards it on failure.
                         runstack[--runstackpos] = runtextpos;
                         runtrack[--runtrackpos] = TrackPopStack;
                         // The amount needs at least one character.
@@ -192,6 +213,7 @@ namespace BraraLia.UserActionPatterns
                             break;
                         }
 
+                        // Extends the amount greedily while characters stay in AmountClass.
                         limit = runtextend - runtextpos;
                         temp = limit + 1;
                         while (--temp > 0)
@@ -205,8 +227,8 @@ namespace BraraLia.UserActionPatterns
 
                         if (limit > temp)
                         {
-                            // Example: a three-character amount records 2 retries, each giving
-                            // back one character.
+                            // Example: an amount of four characters records 3, meaning up to three
+                            // characters can be given back, one per retry.
                             runtrack[--runtrackpos] = (limit - temp) - 1;
                             runtrack[--runtrackpos] = runtextpos - 1;
                             runtrack[--runtrackpos] = TrackAmount;
@@ -215,10 +237,12 @@ namespace BraraLia.UserActionPatterns
                         step = Step.Complete;
                         break;
 
-                    // Nothing is required after the amount, so trailing text on the line does not
-                    // prevent a match.
+                    // Nothing is checked after the amount, so the match ends at the end of the
+                    // amount run even when more text follows on the line.
                     case Step.Complete:
                         loc = runstack[runstackpos++];
+                        // Group 2 is the amount and group 0 the whole match, taken from the two
+                        // saved start positions.
                         this.Capture(2, loc, runtextpos);
                         runtrack[--runtrackpos] = loc;
                         runtrack[--runtrackpos] = TrackUncapture;
@@ -279,8 +303,8 @@ namespace BraraLia.UserActionPatterns
                                 step = Step.Amount;
                                 break;
 
-                            // Shortening the amount resumes at completion, because nothing follows
-                            // the amount.
+                            // Shortening the amount resumes at completion directly, because
+                            // nothing follows the amount.
                             case TrackAmount:
                                 runtextpos = runtrack[runtrackpos++];
                                 temp = runtrack[runtrackpos++];

@@ -3,11 +3,11 @@ namespace BraraLia.UserActionPatterns
     /// <summary>
     /// Creates runners for the "posts big blind" action line.
     /// </summary>
-    internal class PostBigBlindFactory117 : System.Text.RegularExpressions.RegexRunnerFactory
+    internal class PostBigBlindFactory : System.Text.RegularExpressions.RegexRunnerFactory
     {
         /// <summary>
         /// Returns a new runner on every call, so no match state is shared between runners.
         /// </summary>
-        protected override System.Text.RegularExpressions.RegexRunner CreateInstance() => new PostBigBlindRunner117();
+        protected override System.Text.RegularExpressions.RegexRunner CreateInstance() => new PostBigBlindRunner();
     }
 }

@@ -7,7 +7,7 @@ namespace BraraLia.UserActionPatterns
     /// Regex runner for a "folds" action line: the line text, a colon, a white-space character
     /// and the word "folds" at the end of the input.
     /// </summary>
-    internal class FoldRunner119 : RegexRunner
+    internal class FoldRunner : RegexRunner
     {
         /// <summary>
         /// Class string handed to CharInClass for the single white-space character required after

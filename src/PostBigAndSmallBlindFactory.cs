@@ -3,11 +3,11 @@ namespace BraraLia.UserActionPatterns
     /// <summary>
     /// Creates runners for the "posts small blind + big blind" action line.
     /// </summary>
-    internal class PostBigAndSmallBlindFactory118 : System.Text.RegularExpressions.RegexRunnerFactory
+    internal class PostBigAndSmallBlindFactory : System.Text.RegularExpressions.RegexRunnerFactory
     {
         /// <summary>
         /// Returns a new runner on every call, so no match state is shared between runners.
         /// </summary>
-        protected override System.Text.RegularExpressions.RegexRunner CreateInstance() => new PostBigAndSmallBlindRunner118();
+        protected override System.Text.RegularExpressions.RegexRunner CreateInstance() => new PostBigAndSmallBlindRunner();
     }
 }
